@@ -12,16 +12,21 @@ namespace PipeSizeLookupDesktop.Tests
         private const string Prompt = "Enter OD and wall, or OD and weight.";
         private const string Check = "Check the OD, wall, and weight values.";
 
+        private static void AssertSelected(PipeSizeForm form, string product, string size, string weight, string od, string id, string drift, string wall)
+        {
+            Assert.Equal(product, form.Field<ComboBox>("productCombo").Text);
+            Assert.Equal(size, form.Field<ComboBox>("sizeCombo").Text);
+            Assert.Equal(weight, form.Field<ComboBox>("weightCombo").Text);
+            Assert.Equal(new[] { od, id, drift, wall, weight }, form.Cards());
+        }
+
         [Fact]
         public void OpensOnCasing10And3QuartersAt60Point7()
         {
             using (PipeSizeForm form = new PipeSizeForm())
             {
                 Assert.Equal("API Casing & Tubing Size Calculator", form.Text);
-                Assert.Equal("Casing", form.Field<ComboBox>("productCombo").Text);
-                Assert.Equal("10-3/4 in", form.Field<ComboBox>("sizeCombo").Text);
-                Assert.Equal("60.7 lb/ft", form.Field<ComboBox>("weightCombo").Text);
-                Assert.Equal(new[] { "10.750 in", "9.660 in", "9.504 in", "0.545 in", "60.7 lb/ft" }, form.Cards());
+                AssertSelected(form, "Casing", "10-3/4 in", "60.7 lb/ft", "10.750 in", "9.660 in", "9.504 in", "0.545 in");
             }
         }
 
@@ -89,10 +94,7 @@ namespace PipeSizeLookupDesktop.Tests
                 Assert.Equal(new[] { "2-3/8 in" }, form.GridColumn(1));
 
                 form.Call("ResultGridClick", form.Field<DataGridView>("resultsGrid"), new DataGridViewCellEventArgs(1, 0));
-                Assert.Equal("Tubing", form.Field<ComboBox>("productCombo").Text);
-                Assert.Equal("2-3/8 in", form.Field<ComboBox>("sizeCombo").Text);
-                Assert.Equal("4.7 lb/ft", form.Field<ComboBox>("weightCombo").Text);
-                Assert.Equal(new[] { "2.375 in", "1.995 in", "1.901 in", "0.190 in", "4.7 lb/ft" }, form.Cards());
+                AssertSelected(form, "Tubing", "2-3/8 in", "4.7 lb/ft", "2.375 in", "1.995 in", "1.901 in", "0.190 in");
             }
         }
 
