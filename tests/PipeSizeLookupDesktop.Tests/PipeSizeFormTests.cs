@@ -20,6 +20,13 @@ namespace PipeSizeLookupDesktop.Tests
             Assert.Equal(new[] { od, id, drift, wall, weight }, form.Cards());
         }
 
+        private static void EnterCustom(PipeSizeForm form, string od, string wall, string weight)
+        {
+            form.Field<TextBox>("customOdBox").Text = od;
+            form.Field<TextBox>("customWallBox").Text = wall;
+            form.Field<TextBox>("customWeightBox").Text = weight;
+        }
+
         [Fact]
         public void OpensOnCasing10And3QuartersAt60Point7()
         {
@@ -43,7 +50,7 @@ namespace PipeSizeLookupDesktop.Tests
 
                 FormDriver.Choose(form.Field<ComboBox>("sizeCombo"), "2-3/8 in");
                 FormDriver.Choose(form.Field<ComboBox>("weightCombo"), "4.7 lb/ft");
-                Assert.Equal(new[] { "2.375 in", "1.995 in", "1.901 in", "0.190 in", "4.7 lb/ft" }, form.Cards());
+                AssertSelected(form, "Tubing", "2-3/8 in", "4.7 lb/ft", "2.375 in", "1.995 in", "1.901 in", "0.190 in");
             }
         }
 
@@ -120,9 +127,7 @@ namespace PipeSizeLookupDesktop.Tests
                 Label result = form.Field<Label>("customResult");
                 Assert.Equal("ID: 14.500 in\r\nWALL: 0.250 in\r\nOD: 15.000 in\r\nWEIGHT: 39.4 lb/ft", result.Text);
 
-                form.Field<TextBox>("customOdBox").Text = "10.75";
-                form.Field<TextBox>("customWallBox").Text = "";
-                form.Field<TextBox>("customWeightBox").Text = "60.7";
+                EnterCustom(form, "10.75", "", "60.7");
                 Assert.Equal("ID: 9.636 in\r\nWALL: 0.557 in\r\nOD: 10.750 in\r\nWEIGHT: 60.7 lb/ft", result.Text);
             }
         }
@@ -137,9 +142,7 @@ namespace PipeSizeLookupDesktop.Tests
         {
             using (PipeSizeForm form = new PipeSizeForm())
             {
-                form.Field<TextBox>("customOdBox").Text = od;
-                form.Field<TextBox>("customWallBox").Text = wall;
-                form.Field<TextBox>("customWeightBox").Text = weight;
+                EnterCustom(form, od, wall, weight);
                 Assert.Equal(message, form.Field<Label>("customResult").Text);
             }
         }
@@ -171,7 +174,7 @@ namespace PipeSizeLookupDesktop.Tests
                     Environment.SetEnvironmentVariable("PATH", path);
                 }
                 Assert.False(form.IsDisposed);
-                Assert.Equal(new[] { "10.750 in", "9.660 in", "9.504 in", "0.545 in", "60.7 lb/ft" }, form.Cards());
+                AssertSelected(form, "Casing", "10-3/4 in", "60.7 lb/ft", "10.750 in", "9.660 in", "9.504 in", "0.545 in");
             }
         }
 
