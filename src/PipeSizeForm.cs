@@ -1044,13 +1044,13 @@ namespace PipeSizeLookupDesktop
             }
             // Custom inputs are always read as inches. UnitValue converts them for display, so in
             // mm mode an OD of 15 shows as 381.00 mm.
-            double idValue = PipeRow.Round(od - calculatedWall * 2, 3);
+            double calculatedId = PipeRow.Round(od - calculatedWall * 2, 3);
             // Plain-end steel weight in lb/ft is 10.69 × (OD − wall) × wall. For OD 15 and wall
             // 0.25, that is 10.69 × 14.75 × 0.25 = 39.4 lb/ft.
             double weightResult = 10.69 * (od - calculatedWall) * calculatedWall;
             customResult.ForeColor = Color.FromArgb(32, 36, 38);
             customResult.Text = string.Format(CultureInfo.InvariantCulture, "ID: {0}\r\nWALL: {1}\r\nOD: {2}\r\nWEIGHT: {3} lb/ft",
-                UnitValue(idValue), UnitValue(calculatedWall), UnitValue(od), weightResult.ToString("0.0", CultureInfo.InvariantCulture));
+                UnitValue(calculatedId), UnitValue(calculatedWall), UnitValue(od), weightResult.ToString("0.0", CultureInfo.InvariantCulture));
         }
 
         private bool TryRead(TextBox textBox, out double value)
