@@ -389,7 +389,7 @@ namespace PipeSizeLookupDesktop
             resultsGrid.Columns.Add("Drift", "Drift");
             // CellClick reads the PipeRow stored in each row's Tag, not the displayed text. This
             // way, clicking a row works even when it shows rounded or metric values.
-            resultsGrid.CellClick += new DataGridViewCellEventHandler(ResultGridClick);
+            resultsGrid.CellClick += ResultGridClick;
             tableStack.Controls.Add(resultsGrid, 0, 2);
 
             Panel customCard = CreateCard();
